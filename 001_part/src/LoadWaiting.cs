@@ -1,0 +1,20 @@
+/*
+ * Waits fifty end-of-frame yields, then loads the scene at build index 1.
+ */
+using System.Collections;
+using UnityEngine;
+
+public class LoadWaiting : MonoBehaviour
+{
+	private IEnumerator Start()
+	{
+		int i = 0;
+		while (i < 50)
+		{
+			yield return new WaitForEndOfFrame();
+			int num = i;
+			i = num + 1;
+		}
+		Application.LoadLevel(1);
+	}
+}
