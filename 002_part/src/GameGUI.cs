@@ -240,6 +240,7 @@ public class GameGUI : MonoBehaviour
         if (CheckInternet() && !isScorePosted)
         {
             isScorePosted = true;
+            StartCoroutine(SendScore(PlayerName));
         }
 
         string currCoins = "" + GameControl.coins;

@@ -127,6 +127,7 @@ public class MainMenuScript : MonoBehaviour
         if (UnityEngine.GUI.Button(this.MoreAppsBtnRect.rect, string.Empty, this.MoreAppsStyle)) Application.OpenURL("https://play.google.com/store/apps/developer?id=ZalvoNo");
         if (UnityEngine.GUI.Button(this.ExitBtnRect.rect, string.Empty, this.ExitBtnStyle))
         {
+            Application.Quit();
         }
 
         UnityEngine.GUI.EndGroup();
