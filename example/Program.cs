@@ -70,7 +70,7 @@ public static class Program
 
     static void List(string prefix)
     {
-        foreach (var g in Engine.SceneObjects.Where(g => Path(g.transform).StartsWith(prefix)).ToList())
+        foreach (var g in Engine.SceneObjects.Where(g => g.name.StartsWith(prefix) || Path(g.transform).StartsWith(prefix)).ToList())
         {
             var line = $"{Path(g.transform)} pos {g.transform.position} rot {g.transform.eulerAngles}";
             var r = g.GetComponent<Renderer>();

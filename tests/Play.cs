@@ -1,6 +1,7 @@
 // Runs the game as the host does: the example's scenes, the game's scripts, the console's commands.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -24,6 +25,9 @@ public static class Play
         GameControl.GetInstance().VolumeOn = true;
         GameControl.GetInstance().isCrashed = false;
         GameControl.isBoosted = GameControl.NosCollected = false;
+        CoinCollisionDetection.Reset();
+        NitroBoost.Reset();
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Events = new List<string>();
         Engine.Output = Events.Add;
         Engine.SceneBuilder = Scenes.Build;
