@@ -16,6 +16,7 @@ public static class Play
     /// <summary>A fresh player on scene N, with the given preference lines and the random seed 1.</summary>
     public static void Start(int scene, params string[] prefs)
     {
+        if (PrefsFile != null) File.Delete(PrefsFile);
         PrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
         File.WriteAllLines(PrefsFile, prefs);
         Environment.SetEnvironmentVariable("PLAYERPREFS", PrefsFile);

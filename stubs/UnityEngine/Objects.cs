@@ -100,7 +100,7 @@ namespace UnityEngine
         public bool enabled = true;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentField;
         internal readonly List<Transform> children = new List<Transform>();
@@ -159,8 +159,6 @@ namespace UnityEngine
         }
 
         public void LookAt(Vector3 target) => rotation = Quaternion.LookRotation(target - position);
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     public class YieldInstruction { }

@@ -26,7 +26,7 @@ namespace UnityEngine
         public static int height { get; set; } = 720;
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
