@@ -240,5 +240,9 @@ public class SelectionTests
         Assert.True(Play.Shows("texture LoadingBg"));
         Assert.Equal(3, Engine.loadedLevel);
         Assert.Equal("Murcilago", GameControl.PlayerCar);
+        Engine.LoadLevel(2);
+        Play.Frames(1);
+        Assert.StartsWith("label Murcilago ", Name);
+        Assert.True(Play.Shows("label Top Speed 280 km/h "));
     }
 }

@@ -100,6 +100,19 @@ public class RaceTests
             Driver.StartCoroutine("placeVehicles");
         }
         Assert.All(TrafficNames, n => Assert.Equal(10, Count(n)));
+        foreach (var name in TrafficNames)
+        {
+            var car = Traffic(name).transform;
+            dynamic script = car.GetComponent(name.Replace("(Clone)", "AIScript"));
+            Place(car, -100);
+            script.setPosition(CarDirection.Right, CarPosition.Center);
+            Play.Frames(1);
+            Place(car, 600);
+            script.setPosition(CarDirection.Right, CarPosition.Center);
+            float x = car.position.x;
+            Play.Frames(40);
+            Assert.Equal(x, car.position.x);
+        }
     }
 
     [Fact]
@@ -122,6 +135,11 @@ public class RaceTests
         Place(car, -100);
         Play.Frames(1);
         Assert.Null(Play.Find("CarAI"));
+        Place(car, 300);
+        car.gameObject.GetComponent<CarAIScript>().setPosition(CarDirection.Right);
+        float x = car.position.x;
+        Play.Frames(40);
+        Assert.Equal(x, car.position.x);
     }
 
     [Theory]
@@ -304,6 +322,7 @@ public class RaceTests
         Play.Frames(12);
         Play.Do("click " + button);
         Assert.Equal(scene, Engine.loadedLevel);
+        Assert.False(AudioListener.pause);
         Assert.Equal("scene " + scene, Play.Events.Last());
         Assert.Equal(0, GameControl.score);
         Assert.Equal(0, GameControl.coins);
@@ -333,8 +352,10 @@ public class RaceTests
         Assert.Equal(2, Play.Screen.Count(l => l.StartsWith($"label {score} ")));
         Assert.True(Play.Shows("label 10 "));
         Assert.Contains("best_score=" + score, Play.Prefs);
+        Assert.True(AudioListener.pause);
         Play.Do("click " + button);
         Assert.Equal(scene, Engine.loadedLevel);
+        Assert.False(AudioListener.pause);
         Assert.Contains("coins_collected=10", Play.Prefs);
         Assert.Equal(0, GameControl.score + GameControl.coins);
     }

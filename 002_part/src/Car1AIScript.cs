@@ -84,10 +84,10 @@ public class Car1AIScript : UnityEngine.MonoBehaviour
 		float timeLeft = UnityEngine.Time.time - LastNotedTime;
 		
 		// Rounding to tenths makes the toggle fire on the first frame whose elapsed time rounds to
-		// 0.5, such as 0.47 s.
+		// 0.5 or more, such as 0.47 s.
 		timeLeft = UnityEngine.Mathf.Round(timeLeft * 10.0f) / 10.0f;
 		
-		if (timeLeft == 0.5f)
+		if (timeLeft >= 0.5f)
 		{
 			LastNotedTime = UnityEngine.Time.time;
 			if (Indicators)
@@ -178,6 +178,7 @@ public class Car1AIScript : UnityEngine.MonoBehaviour
 			gameObject.SetActive(true);
 		
 		turned = false;
+		startPoint = mTransform.position.z;
 		SpeedAdded = false;
 		LastNotedTime = UnityEngine.Time.time;
 		Indicators = false;

@@ -94,7 +94,7 @@ public class Car2AIScript : UnityEngine.MonoBehaviour
 		// the toggle.
 		timeLeft = UnityEngine.Mathf.Round(timeLeft * 10.0f) / 10.0f;
 		
-		if (timeLeft == 0.5f)
+		if (timeLeft >= 0.5f)
 		{
 			LastNotedTime = UnityEngine.Time.time;
 			if (Indicators)
@@ -188,6 +188,7 @@ public class Car2AIScript : UnityEngine.MonoBehaviour
 			gameObject.SetActive(true);
 		
 		turned = false;
+		startPoint = mTransform.position.z;
 		SpeedAdded = false;
 		LastNotedTime = UnityEngine.Time.time;
 		Indicators = false;

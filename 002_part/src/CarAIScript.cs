@@ -54,7 +54,7 @@ public virtual void Update() {
 
 float result = Time.time-LastNotedTime;
 result = Mathf.Round(result * 10) / 10;
-if(result==0.5)
+if(result>=0.5)
 {
 LastNotedTime = Time.time;
 if(Indicators) 
@@ -125,6 +125,7 @@ mTransform.gameObject.SetActive(false);
 public virtual void setPosition(CarDirection position) {
 if(!mTransform.gameObject.activeSelf) mTransform.gameObject.SetActive(true);
 turned=false;
+startPoint = mTransform.position.z;
 SpeedAdded=false;
 LastNotedTime=Time.time;
 Indicators = false;

@@ -281,6 +281,8 @@ public class GameGUI : MonoBehaviour
             GameControl.GetInstance().ResetGameData();
             isScorePosted = false;
             Time.timeScale = 1;
+            if (GameControl.GetInstance().VolumeOn)
+                AudioListener.pause = false;
             Application.LoadLevel(1);
         }
 
@@ -342,6 +344,8 @@ public class GameGUI : MonoBehaviour
             Application.LoadLevel(1);
             GameState = GameStates.LOADING;
             GameControl.GetInstance().ResetGameData();
+            if (GameControl.GetInstance().VolumeOn)
+                AudioListener.pause = false;
         }
 
         // Restart Button
@@ -558,6 +562,7 @@ public class GameGUI : MonoBehaviour
             XmlDocument xml = new XmlDocument();
             xml.XmlResolver = null;
             xml.LoadXml(www.text);
+            if (xml.GetElementsByTagName("player").Count == 0) yield break;
             string game_player = xml.GetElementsByTagName("player")[0].Attributes.GetNamedItem("username").Value;
             int game_bestscore = int.Parse(xml.GetElementsByTagName("score")[0].Attributes.GetNamedItem("score").Value);
             PlayerPrefs.SetString(GameControl.GAME_BESTSCORED_PLAYER_KEY, game_player);

@@ -134,7 +134,7 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
         lowPassValue = UnityEngine.Vector3.Lerp(lowPassValue, UnityEngine.Input.acceleration, LowPassFilterFactor);
         return lowPassValue;
     }
-    public virtual UnityEngine.Vector3 lowPassFilter(UnityEngine.Vector3 targetValue, UnityEngine.Vector3 intermediateValueBuf, float factor, bool init) {
+    public virtual UnityEngine.Vector3 lowPassFilter(UnityEngine.Vector3 targetValue, ref UnityEngine.Vector3 intermediateValueBuf, float factor, bool init) {
         UnityEngine.Vector3 smoothValue = default(UnityEngine.Vector3);
         if (init) intermediateValueBuf = targetValue;
         smoothValue.x = targetValue.x * factor + intermediateValueBuf.x * (1f - factor);
@@ -222,6 +222,7 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
             if (contact.otherCollider.name.Equals("SideCollider1") || contact.otherCollider.name.Equals("SideCollider2") || contact.otherCollider.name.Equals("Collider1") || contact.otherCollider.name.Equals("Collider2")) {
                 crashBike();
                 GameControl.GetInstance().isCrashed = true;
+                break;
             }
         }
     }
@@ -272,31 +273,31 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
             RndTrack = UnityEngine.Random.Range(1, 8);
             switch (RndTrack) {
             case 1:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosCenter, CarPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosCenter, TruckPosY, (float) TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Normal, CarPosition.Center);
                 break;
             case 2:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosCenter, CarPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosCenter, TruckPosY, (float) TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Right, CarPosition.Center);
                 break;
             case 3:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosCenter, CarPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosCenter, TruckPosY, (float) TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Left, CarPosition.Center);
                 break;
             case 4:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosLeft, CarPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosLeft, TruckPosY, (float) TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Right, CarPosition.Left);
                 break;
             case 5:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosLeft, CarPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosLeft, TruckPosY, (float) TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Normal, CarPosition.Left);
                 break;
             case 6:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosRight, CarPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosRight, TruckPosY, (float) TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Left, CarPosition.Right);
                 break;
             case 7:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosRight, CarPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosRight, TruckPosY, (float) TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Normal, CarPosition.Right);
                 break;
             }
