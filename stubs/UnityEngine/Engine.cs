@@ -80,8 +80,10 @@ namespace UnityEngine
                 }
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-            .OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
+        /// <summary>The components of type T on active scene objects.</summary>
+        internal static List<T> Active<T>() where T : Component => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToList();
+
+        static IEnumerable<MonoBehaviour> Behaviours() => Active<MonoBehaviour>().Where(b => b.enabled).ToList();
 
         static void Each(string method)
         {

@@ -92,15 +92,13 @@ namespace UnityEngine
 
         internal static void Reset() => touching.Clear();
 
-        static List<T> Active<T>() where T : Component => Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToList();
-
         internal static void Step()
         {
             float dt = Time.deltaTime;
             if (dt <= 0) return;
-            var boxes = Active<BoxCollider>();
+            var boxes = Engine.Active<BoxCollider>();
             var now = new HashSet<(Collider, Collider)>();
-            foreach (var body in Active<Rigidbody>())
+            foreach (var body in Engine.Active<Rigidbody>())
             {
                 Drive(body, dt);
                 foreach (var own in boxes.Where(b => b.attachedRigidbody == body))
@@ -160,7 +158,7 @@ namespace UnityEngine
         {
             hitInfo = default;
             float best = maxDistance;
-            foreach (var box in Active<BoxCollider>().Where(b => !b.isTrigger))
+            foreach (var box in Engine.Active<BoxCollider>().Where(b => !b.isTrigger))
             {
                 Vector3 min = box.min, max = box.max;
                 float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
