@@ -69,14 +69,12 @@ public static class LeanTween
         return d;
     }
 
-    static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-
     public static LTDescr move(LTRect ltRect, Vector2 to, float time) => Add(time, () =>
     {
         var from = new Vector3(ltRect.rect.x, ltRect.rect.y, 0);
         return t =>
         {
-            var p = Lerp(from, new Vector3(to.x, to.y, 0), t);
+            var p = Vector3.Lerp(from, new Vector3(to.x, to.y, 0), t);
             ltRect.rect.x = p.x;
             ltRect.rect.y = p.y;
         };
@@ -85,7 +83,7 @@ public static class LeanTween
     public static LTDescr move(GameObject gameObject, Vector3 to, float time) => Add(time, () =>
     {
         var from = gameObject.transform.position;
-        return t => gameObject.transform.position = Lerp(from, to, t);
+        return t => gameObject.transform.position = Vector3.Lerp(from, to, t);
     });
 
     public static LTDescr alpha(LTRect ltRect, float to, float time) => Add(time, () =>
