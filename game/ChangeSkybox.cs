@@ -16,7 +16,7 @@ public Color GreenFogColor;
 public Color SnowFogColor;
 
 public virtual void Start() {
-EntranceName = ((Object) transform).name;
+EntranceName = transform.name;
 }
 
 public virtual void OnTriggerEnter(Collider other) {

@@ -187,8 +187,7 @@ public class GameGUI : MonoBehaviour
 
     public virtual void OnGUI()
     {
-        float T = 1f;
-        Color clr = GUI.color; clr.a = T; GUI.color = clr;
+        Color clr = GUI.color; clr.a = 1f; GUI.color = clr;
         switch (GameState)
         {
             case GameStates.RUNNING:

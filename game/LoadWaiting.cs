@@ -12,8 +12,7 @@ public class LoadWaiting : MonoBehaviour
 		while (i < 50)
 		{
 			yield return new WaitForEndOfFrame();
-			int num = i;
-			i = num + 1;
+			i++;
 		}
 		Application.LoadLevel(1);
 	}

@@ -68,7 +68,7 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
         LowPassFilterFactor = AccelerometerUpdateInterval / LowPassKernelWidthInSeconds;
     }
     public virtual void Awake() {
-        if (((UnityEngine.Object)this.gameObject).name != GameControl.PlayerCar) this.gameObject.SetActive(false);
+        if (this.gameObject.name != GameControl.PlayerCar) this.gameObject.SetActive(false);
         if (!GameControl.GetInstance().VolumeOn) UnityEngine.AudioListener.pause = true; else UnityEngine.AudioListener.pause = false;
         _transform = this.transform;
     }
@@ -91,7 +91,7 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
             CenterOfMassValue = 0;
             steerSensitivity = 2;
         }
-        this.rigidbody.centerOfMass = new UnityEngine.Vector3(0.2f, CenterOfMassValue, (float) 0);
+        this.rigidbody.centerOfMass = new UnityEngine.Vector3(0.2f, CenterOfMassValue, 0);
         HighwayTrack1 = UnityEngine.GameObject.Find("TrackDesert");
         HighwayTrack2 = UnityEngine.GameObject.Find("TrackSnow");
         HighwayTrack3 = UnityEngine.GameObject.Find("TrackGrass");
@@ -117,9 +117,9 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
         Car2InstanceScripts = new Car2AIScript[numOfObjects];
         TruckInstanceScripts = new TruckAIScript[numOfObjects];
         for (var i = 0; i < numOfObjects; i++) {
-            Car1Instances[i] = (UnityEngine.Transform) UnityEngine.Object.Instantiate((UnityEngine.Object) Car1Model, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity);
-            Car2Instances[i] = (UnityEngine.Transform) UnityEngine.Object.Instantiate((UnityEngine.Object) Car2Model, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity);
-            TruckInstances[i] = (UnityEngine.Transform) UnityEngine.Object.Instantiate((UnityEngine.Object) TruckModel, new UnityEngine.Vector3(TruckPosRight, TruckPosY, (float) 0), UnityEngine.Quaternion.identity);
+            Car1Instances[i] = (UnityEngine.Transform) UnityEngine.Object.Instantiate(Car1Model, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity);
+            Car2Instances[i] = (UnityEngine.Transform) UnityEngine.Object.Instantiate(Car2Model, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity);
+            TruckInstances[i] = (UnityEngine.Transform) UnityEngine.Object.Instantiate(TruckModel, new UnityEngine.Vector3(TruckPosRight, TruckPosY, 0), UnityEngine.Quaternion.identity);
             Car1InstanceScripts[i] = (Car1AIScript) Car1Instances[i].GetComponent("Car1AIScript");
             Car2InstanceScripts[i] = (Car2AIScript) Car2Instances[i].GetComponent("Car2AIScript");
             TruckInstanceScripts[i] = (TruckAIScript) TruckInstances[i].GetComponent("TruckAIScript");
@@ -150,34 +150,34 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
         if (this.audio.pitch > 2f) this.audio.pitch = 2f;
         CurrentSpeed = (int) this.rigidbody.velocity.magnitude;
         float a = 0.9f;
-        FrontRightWheel.brakeTorque = (float) 0;
-        FrontLeftWheel.brakeTorque = (float) 0;
+        FrontRightWheel.brakeTorque = 0;
+        FrontLeftWheel.brakeTorque = 0;
         if (a > 0 && CurrentSpeed < GameControl.GetInstance().Speed) {
             if (GameControl.isBoosted) {
-                FrontRightWheel.brakeTorque = (float) 10;
-                FrontLeftWheel.brakeTorque = (float) 10;
+                FrontRightWheel.brakeTorque = 10;
+                FrontLeftWheel.brakeTorque = 10;
             } else {
-                FrontRightWheel.brakeTorque = (float) 0;
-                FrontLeftWheel.brakeTorque = (float) 0;
+                FrontRightWheel.brakeTorque = 0;
+                FrontLeftWheel.brakeTorque = 0;
             }
             FrontRightWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * a;
             FrontLeftWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * a;
         } else if (a < 0) {
-            FrontRightWheel.motorTorque = (float) 0;
-            FrontLeftWheel.motorTorque = (float) 0;
-            FrontRightWheel.brakeTorque = (float) 200;
-            FrontLeftWheel.brakeTorque = (float) 200;
-        } else if (a == 0) this.rigidbody.drag = this.rigidbody.velocity.magnitude / 1050; else this.rigidbody.drag = (float) 0;
+            FrontRightWheel.motorTorque = 0;
+            FrontLeftWheel.motorTorque = 0;
+            FrontRightWheel.brakeTorque = 200;
+            FrontLeftWheel.brakeTorque = 200;
+        } else if (a == 0) this.rigidbody.drag = this.rigidbody.velocity.magnitude / 1050; else this.rigidbody.drag = 0;
         SteerCar();
         SetTracks();
         disForCars = (int) (this.transform.position.z - startPosition);
         float _distForCars;
         float _extraGap;
         float _setYardic = 0.5f / 2.4f;
-        _distForCars = (float) (250 - (240 - (320 - CurrentSpeed)) * _setYardic);
+        _distForCars = 250 - (240 - (320 - CurrentSpeed)) * _setYardic;
         if (disForCars > _distForCars) {
             disForCars = 0;
-            _extraGap = (float) (800);
+            _extraGap = 800;
             IncreaseInGap = _extraGap / 240;
             GapBetweenCars = (int) (350 + (240 - (320 - CurrentSpeed)) * IncreaseInGap);
             StartCoroutine("placeVehicles");
@@ -206,8 +206,6 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
                 NosCollectionTime = UnityEngine.Time.time;
                 NosTimeNoted = true;
             }
-            float interval = UnityEngine.Time.time - NosCollectionTime;
-            interval = UnityEngine.Mathf.Round(interval * 10) / 10;
             if (UnityEngine.Time.time - NosCollectionTime < 2f) GameControl.isBoosted = true; else {
                 NosTimeNoted = false;
                 GameControl.NosCollected = false;
@@ -239,31 +237,31 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
             RndTrack = UnityEngine.Random.Range(1, 8);
             switch (RndTrack) {
             case 1:
-                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosCenter, CarPosY, (float) TrafficVehiclePos);
+                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosCenter, CarPosY, TrafficVehiclePos);
                 Car1InstanceScripts[car1Count].setPosition(CarDirection.Normal, CarPosition.Center);
                 break;
             case 2:
-                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosCenter, CarPosY, (float) TrafficVehiclePos);
+                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosCenter, CarPosY, TrafficVehiclePos);
                 Car1InstanceScripts[car1Count].setPosition(CarDirection.Right, CarPosition.Center);
                 break;
             case 3:
-                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosCenter, CarPosY, (float) TrafficVehiclePos);
+                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosCenter, CarPosY, TrafficVehiclePos);
                 Car1InstanceScripts[car1Count].setPosition(CarDirection.Left, CarPosition.Center);
                 break;
             case 4:
-                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosLeft, CarPosY, (float) TrafficVehiclePos);
+                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosLeft, CarPosY, TrafficVehiclePos);
                 Car1InstanceScripts[car1Count].setPosition(CarDirection.Right, CarPosition.Left);
                 break;
             case 5:
-                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosLeft, CarPosY, (float) TrafficVehiclePos);
+                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosLeft, CarPosY, TrafficVehiclePos);
                 Car1InstanceScripts[car1Count].setPosition(CarDirection.Normal, CarPosition.Left);
                 break;
             case 6:
-                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosRight, CarPosY, (float) TrafficVehiclePos);
+                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosRight, CarPosY, TrafficVehiclePos);
                 Car1InstanceScripts[car1Count].setPosition(CarDirection.Left, CarPosition.Right);
                 break;
             case 7:
-                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosRight, CarPosY, (float) TrafficVehiclePos);
+                Car1Instances[car1Count].transform.position = new UnityEngine.Vector3(CarPosRight, CarPosY, TrafficVehiclePos);
                 Car1InstanceScripts[car1Count].setPosition(CarDirection.Normal, CarPosition.Right);
                 break;
             }
@@ -273,31 +271,31 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
             RndTrack = UnityEngine.Random.Range(1, 8);
             switch (RndTrack) {
             case 1:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosCenter, TruckPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosCenter, TruckPosY, TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Normal, CarPosition.Center);
                 break;
             case 2:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosCenter, TruckPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosCenter, TruckPosY, TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Right, CarPosition.Center);
                 break;
             case 3:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosCenter, TruckPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosCenter, TruckPosY, TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Left, CarPosition.Center);
                 break;
             case 4:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosLeft, TruckPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosLeft, TruckPosY, TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Right, CarPosition.Left);
                 break;
             case 5:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosLeft, TruckPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosLeft, TruckPosY, TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Normal, CarPosition.Left);
                 break;
             case 6:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosRight, TruckPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosRight, TruckPosY, TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Left, CarPosition.Right);
                 break;
             case 7:
-                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosRight, TruckPosY, (float) TrafficVehiclePos);
+                TruckInstances[truckCount].transform.position = new UnityEngine.Vector3(TruckPosRight, TruckPosY, TrafficVehiclePos);
                 TruckInstanceScripts[truckCount].setPosition(CarDirection.Normal, CarPosition.Right);
                 break;
             }
@@ -307,31 +305,31 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
             RndTrack = UnityEngine.Random.Range(1, 8);
             switch (RndTrack) {
             case 1:
-                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosCenter, CarPosY, (float) TrafficVehiclePos);
+                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosCenter, CarPosY, TrafficVehiclePos);
                 Car2InstanceScripts[car2Count].setPosition(CarDirection.Normal, CarPosition.Center);
                 break;
             case 2:
-                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosCenter, CarPosY, (float) TrafficVehiclePos);
+                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosCenter, CarPosY, TrafficVehiclePos);
                 Car2InstanceScripts[car2Count].setPosition(CarDirection.Right, CarPosition.Center);
                 break;
             case 3:
-                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosCenter, CarPosY, (float) TrafficVehiclePos);
+                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosCenter, CarPosY, TrafficVehiclePos);
                 Car2InstanceScripts[car2Count].setPosition(CarDirection.Left, CarPosition.Center);
                 break;
             case 4:
-                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosLeft, CarPosY, (float) TrafficVehiclePos);
+                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosLeft, CarPosY, TrafficVehiclePos);
                 Car2InstanceScripts[car2Count].setPosition(CarDirection.Right, CarPosition.Left);
                 break;
             case 5:
-                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosLeft, CarPosY, (float) TrafficVehiclePos);
+                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosLeft, CarPosY, TrafficVehiclePos);
                 Car2InstanceScripts[car2Count].setPosition(CarDirection.Normal, CarPosition.Left);
                 break;
             case 6:
-                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosRight, CarPosY, (float) TrafficVehiclePos);
+                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosRight, CarPosY, TrafficVehiclePos);
                 Car2InstanceScripts[car2Count].setPosition(CarDirection.Left, CarPosition.Right);
                 break;
             case 7:
-                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosRight, CarPosY, (float) TrafficVehiclePos);
+                Car2Instances[car2Count].transform.position = new UnityEngine.Vector3(CarPosRight, CarPosY, TrafficVehiclePos);
                 Car2InstanceScripts[car2Count].setPosition(CarDirection.Normal, CarPosition.Right);
                 break;
             }
@@ -416,8 +414,8 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
             FrontRightWheel.steerAngle = _sensitivy;
             FrontLeftWheel.steerAngle = _sensitivy;
         } else {
-            FrontRightWheel.steerAngle = (float) 0;
-            FrontLeftWheel.steerAngle = (float) 0;
+            FrontRightWheel.steerAngle = 0;
+            FrontLeftWheel.steerAngle = 0;
         }
         FrontRightWheel.motorTorque = FrontRightWheel.motorTorque * 0.3f;
         FrontLeftWheel.motorTorque = FrontLeftWheel.motorTorque * 0.3f;

@@ -17,7 +17,7 @@ public class SM_animRandomizer : MonoBehaviour
 
 	public virtual void Start()
 	{
-		float clipNumb = Mathf.Round((float)(UnityEngine.Random.Range(0, Extensions.get_length((Array)(object)animList))));
+		float clipNumb = Mathf.Round(UnityEngine.Random.Range(0, Extensions.get_length(animList)));
 		actualAnim = animList[(int)clipNumb];
 		animation.Play(actualAnim.name);
 		animation[actualAnim.name].speed = UnityEngine.Random.Range(minSpeed, maxSpeed);

@@ -76,12 +76,12 @@ public class SelectionMenuScript : MonoBehaviour
 		LoadingTex = Resources.Load("LoadingBg") as Texture;
 		CoinsBarTex = Resources.Load("CoinsBar") as Texture;
 		ButtonsBarTex = Resources.Load("BtnsBar") as Texture;
-		PrevBtnStyle.normal.background = (Texture2D)(Resources.Load("PrevOff") as Texture);
-		PrevBtnStyle.hover.background = (Texture2D)(Resources.Load("PrevOn") as Texture);
-		PrevBtnStyle.active.background = (Texture2D)(Resources.Load("PrevOn") as Texture);
-		NextBtnStyle.normal.background = (Texture2D)(Resources.Load("NextOff") as Texture);
-		NextBtnStyle.hover.background = (Texture2D)(Resources.Load("NextOn") as Texture);
-		NextBtnStyle.active.background = (Texture2D)(Resources.Load("NextOn") as Texture);
+		PrevBtnStyle.normal.background = Resources.Load("PrevOff") as Texture2D;
+		PrevBtnStyle.hover.background = Resources.Load("PrevOn") as Texture2D;
+		PrevBtnStyle.active.background = Resources.Load("PrevOn") as Texture2D;
+		NextBtnStyle.normal.background = Resources.Load("NextOff") as Texture2D;
+		NextBtnStyle.hover.background = Resources.Load("NextOn") as Texture2D;
+		NextBtnStyle.active.background = Resources.Load("NextOn") as Texture2D;
 		// GameObject.Find returns only active objects, so the saved car must be active in the
 		// scene when Start runs.
 		SelectedCar = GameObject.Find(GameControl.PlayerCar).transform;
@@ -120,7 +120,7 @@ public class SelectionMenuScript : MonoBehaviour
 	{
 		// Only this rectangle's size is used; the frame is drawn at the top-left corner. With h =
 		// 720 it is 576 by 108 pixels.
-		Rect carNameRect = new Rect(0.5f * w - 0.8f * h * 0.5f, (float)0 * (float)h, 0.8f * h, 0.15f * h);
+		Rect carNameRect = new Rect(0.5f * w - 0.8f * h * 0.5f, 0 * h, 0.8f * h, 0.15f * h);
 		int cnw = (int)carNameRect.width;
 		int cnh = (int)carNameRect.height;
 		GUI.DrawTexture(new Rect(0, 0, cnw, cnh), CarTitleFrame);
@@ -240,11 +240,11 @@ public class SelectionMenuScript : MonoBehaviour
 		}
 		// Bottom bar spanning the full width and the lowest tenth of the screen; rectangles inside
 		// the group are relative to its top-left corner.
-		Rect rect = new Rect((float)0, h - 0.1f * h, (float)w, 0.1f * h);
+		Rect rect = new Rect(0, h - 0.1f * h, w, 0.1f * h);
 		GUI.BeginGroup(rect);
 		int bw = (int)rect.width;
 		int bh = (int)rect.height;
-		GUI.DrawTexture(new Rect((float)0, (float)0, (float)bw, (float)bh), ButtonsBarTex);
+		GUI.DrawTexture(new Rect(0, 0, bw, bh), ButtonsBarTex);
 		if (GUI.Button(new Rect(0, 0.03f * bh, 0.2f * bw, 0.054f * bw), string.Empty, BackBtnStyle))
 		{
 			Application.LoadLevel(1);
@@ -268,7 +268,7 @@ public class SelectionMenuScript : MonoBehaviour
 		}
 		// Nested inside the bar group, so its position is measured from the bar; the two EndGroup
 		// calls close this inner group first, then the bar.
-		Rect coinsRect = new Rect(0.4f * bw, (float)0 * (float)bh, 0.2f * bw, 0.06f * bw);
+		Rect coinsRect = new Rect(0.4f * bw, 0 * bh, 0.2f * bw, 0.06f * bw);
 		GUI.BeginGroup(coinsRect);
 		int cw = (int)coinsRect.width;
 		int ch = (int)coinsRect.height;
@@ -293,7 +293,7 @@ public class SelectionMenuScript : MonoBehaviour
 
 	public virtual void ShowLoading()
 	{
-		GUI.DrawTexture(new Rect((float)0, (float)0, (float)w, (float)h), LoadingTex);
+		GUI.DrawTexture(new Rect(0, 0, w, h), LoadingTex);
 		MainGUI.fontSize = GameControl.GetFontSize(10);
 		MainGUI.normal.textColor = Color.white;
 		MainGUI.alignment = TextAnchor.MiddleCenter;

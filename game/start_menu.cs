@@ -91,37 +91,37 @@ public class start_menu : MonoBehaviour
 	{
 		GUI.skin = this.myskin;
 		// The background is drawn first on every GUI pass, so the panels render on top of it.
-		GUI.DrawTexture(new Rect((float)Screen.width * 0f, (float)Screen.height * 0f, (float)Screen.width, (float)Screen.height), this.bg);
+		GUI.DrawTexture(new Rect(Screen.width * 0f, Screen.height * 0f, Screen.width, Screen.height), this.bg);
 		// Loading overrides the menu flag, so after play the loading texture replaces the buttons
 		// until the next scene takes over.
 		if (this.isloading)
 		{
 			this.ismenu = false;
-			GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), this.loadingtextur);
+			GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), this.loadingtextur);
 		}
 		if (this.ismenu)
 		{
 			// Buttons have empty labels, and their images come from custom styles. Rectangles are
 			// screen fractions: on a 1280x720 screen this button is at 512, about 338, and
 			// measures 320 by about 94 pixels.
-			if (GUI.Button(new Rect((float)Screen.width * 0.4f, (float)Screen.height * 0.47f, (float)Screen.width * 0.25f, (float)Screen.height * 0.13f), string.Empty, this.myskin.customStyles[0]))
+			if (GUI.Button(new Rect(Screen.width * 0.4f, Screen.height * 0.47f, Screen.width * 0.25f, Screen.height * 0.13f), string.Empty, this.myskin.customStyles[0]))
 			{
 				this.isloading = true;
 				Application.LoadLevel(2);
 			}
-			if (GUI.Button(new Rect((float)Screen.width * 0f, (float)Screen.height * 0.65f, (float)Screen.width * 0.25f, (float)Screen.height * 0.13f), string.Empty, this.myskin.customStyles[1]))
+			if (GUI.Button(new Rect(Screen.width * 0f, Screen.height * 0.65f, Screen.width * 0.25f, Screen.height * 0.13f), string.Empty, this.myskin.customStyles[1]))
 			{
 				Application.OpenURL("https://play.google.com/store/apps/developer?id=Example+Games+Studio");
 			}
-			if (GUI.Button(new Rect((float)Screen.width * 0f, (float)Screen.height * 0.3f, (float)Screen.width * 0.25f, (float)Screen.height * 0.13f), string.Empty, this.myskin.customStyles[2]))
+			if (GUI.Button(new Rect(Screen.width * 0f, Screen.height * 0.3f, Screen.width * 0.25f, Screen.height * 0.13f), string.Empty, this.myskin.customStyles[2]))
 			{
 				Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.racinggame");
 			}
-			if (GUI.Button(new Rect((float)Screen.width * 0.75f, (float)Screen.height * 0.3f, (float)Screen.width * 0.25f, (float)Screen.height * 0.13f), string.Empty, this.myskin.customStyles[3]))
+			if (GUI.Button(new Rect(Screen.width * 0.75f, Screen.height * 0.3f, Screen.width * 0.25f, Screen.height * 0.13f), string.Empty, this.myskin.customStyles[3]))
 			{
 				this.shareText();
 			}
-			if (GUI.Button(new Rect((float)Screen.width * 0.75f, (float)Screen.height * 0.65f, (float)Screen.width * 0.25f, (float)Screen.height * 0.13f), string.Empty, this.myskin.customStyles[4]))
+			if (GUI.Button(new Rect(Screen.width * 0.75f, Screen.height * 0.65f, Screen.width * 0.25f, Screen.height * 0.13f), string.Empty, this.myskin.customStyles[4]))
 			{
 				this.ismenu = false;
 				this.isExit = true;
@@ -131,13 +131,13 @@ public class start_menu : MonoBehaviour
 		{
 			// The confirmation is in the else branch, so it appears only while the menu flag is
 			// off. Style 7 is yes and style 6 is no.
-			if (GUI.Button(new Rect((float)Screen.width * 0.4f, (float)Screen.height * 0.37f, (float)Screen.width * 0.2f, (float)Screen.height * 0.13f), string.Empty, this.myskin.customStyles[7]))
+			if (GUI.Button(new Rect(Screen.width * 0.4f, Screen.height * 0.37f, Screen.width * 0.2f, Screen.height * 0.13f), string.Empty, this.myskin.customStyles[7]))
 			{
 				// Quit does nothing in the editor, so the log is the only sign there.
 				Application.Quit();
 				Debug.Log("yes button pressed");
 			}
-			if (GUI.Button(new Rect((float)Screen.width * 0.4f, (float)Screen.height * 0.6f, (float)Screen.width * 0.2f, (float)Screen.height * 0.13f), string.Empty, this.myskin.customStyles[6]))
+			if (GUI.Button(new Rect(Screen.width * 0.4f, Screen.height * 0.6f, Screen.width * 0.2f, Screen.height * 0.13f), string.Empty, this.myskin.customStyles[6]))
 			{
 				this.isExit = false;
 				this.ismenu = true;
