@@ -81,13 +81,13 @@ public class Car1AIScript : UnityEngine.MonoBehaviour
 	
 	public virtual void  Update()
 	{
-		float timeLeft = UnityEngine.Time.time - LastNotedTime;
+		float elapsed = UnityEngine.Time.time - LastNotedTime;
 		
 		// Rounding to tenths makes the toggle fire on the first frame whose elapsed time rounds to
 		// 0.5 or more, such as 0.47 s.
-		timeLeft = UnityEngine.Mathf.Round(timeLeft * 10.0f) / 10.0f;
+		elapsed = UnityEngine.Mathf.Round(elapsed * 10.0f) / 10.0f;
 		
-		if (timeLeft >= 0.5f)
+		if (elapsed >= 0.5f)
 		{
 			LastNotedTime = UnityEngine.Time.time;
 			if (Indicators)
@@ -191,19 +191,18 @@ public class Car1AIScript : UnityEngine.MonoBehaviour
 	
 	virtual public void  NavigateToRight()
 	{
-		// zPos holds x. A Left car aims for the center lane, and any other car aims for the right
-		// lane.
-		float zPos = mTransform.position.x;
+		// A Left car aims for the center lane, and any other car aims for the right lane.
+		float currentXPos = mTransform.position.x;
 		
 		float dist;
 		if (carPosition == CarPosition.Left)
-			dist = UnityEngine.Mathf.Abs(TrackCenterPos - zPos);
+			dist = UnityEngine.Mathf.Abs(TrackCenterPos - currentXPos);
 		else
-			dist = UnityEngine.Mathf.Abs(TrackRightPos - zPos);
+			dist = UnityEngine.Mathf.Abs(TrackRightPos - currentXPos);
 		
-		// Percent of the lateral gap still left: with a total of 4 and 3 units to go, finDist is
+		// Percent of the lateral gap still left: with a total of 4 and 3 units to go, remaining is
 		// 75.
-		int finDist = (int)UnityEngine.Mathf.Abs(dist * 100 / TotalDistanceRight);
+		int remaining = (int)UnityEngine.Mathf.Abs(dist * 100 / TotalDistanceRight);
 		UnityEngine.Quaternion mRotation;
 		mRotation = mTransform.rotation;
 		UnityEngine.Vector3 mEulerAngles = mRotation.eulerAngles;
@@ -213,12 +212,12 @@ public class Car1AIScript : UnityEngine.MonoBehaviour
 		
 		// The yaw for the next frame rises while more than half the gap remains and falls after
 		// that, peaking at 5 degrees; 75 and 25 both give 2.5. At 1% or less, the turn is done.
-		if (finDist > 1)
+		if (remaining > 1)
 		{
-			if (finDist > 50)
-				this.rotationValue = (100 - finDist) * 0.1f;
-			else if (finDist <= 50)
-				this.rotationValue = finDist * 0.1f;
+			if (remaining > 50)
+				this.rotationValue = (100 - remaining) * 0.1f;
+			else if (remaining <= 50)
+				this.rotationValue = remaining * 0.1f;
 			
 		} else
 			this.turned = true;
@@ -226,17 +225,16 @@ public class Car1AIScript : UnityEngine.MonoBehaviour
 	
 	virtual public void  NavigateToLeft()
 	{
-		// zPos holds x. A Right car aims for the center lane, and any other car aims for the left
-		// lane.
-		float zPos = mTransform.position.x;
+		// A Right car aims for the center lane, and any other car aims for the left lane.
+		float currentXPos = mTransform.position.x;
 		
 		float dist;
 		if (carPosition == CarPosition.Right)
-			dist = UnityEngine.Mathf.Abs(TrackCenterPos - zPos);
+			dist = UnityEngine.Mathf.Abs(TrackCenterPos - currentXPos);
 		else
-			dist = UnityEngine.Mathf.Abs(TrackLeftPos - zPos);
+			dist = UnityEngine.Mathf.Abs(TrackLeftPos - currentXPos);
 		
-		int finDist = (int)UnityEngine.Mathf.Abs(dist * 100 / TotalDistanceLeft);
+		int remaining = (int)UnityEngine.Mathf.Abs(dist * 100 / TotalDistanceLeft);
 		
 		UnityEngine.Quaternion mRotation;
 		mRotation = mTransform.rotation;
@@ -246,12 +244,12 @@ public class Car1AIScript : UnityEngine.MonoBehaviour
 		mRotation.eulerAngles = mEulerAngles;
 		mTransform.rotation = mRotation;
 		
-		if (finDist > 1)
+		if (remaining > 1)
 		{
-			if (finDist > 50)
-				this.rotationValue = (100 - finDist) * 0.1f;
-			else if (finDist <= 50)
-				this.rotationValue = finDist * 0.1f;
+			if (remaining > 50)
+				this.rotationValue = (100 - remaining) * 0.1f;
+			else if (remaining <= 50)
+				this.rotationValue = remaining * 0.1f;
 			
 		} else
 			this.turned = true;

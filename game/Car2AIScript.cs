@@ -88,13 +88,13 @@ public class Car2AIScript : UnityEngine.MonoBehaviour
 	
 	public virtual void  Update()
 	{
-		float timeLeft = UnityEngine.Time.time - LastNotedTime;
+		float elapsed = UnityEngine.Time.time - LastNotedTime;
 		
 		// Elapsed time is rounded to tenths, so a value such as 0.53 s counts as 0.5 and triggers
 		// the toggle.
-		timeLeft = UnityEngine.Mathf.Round(timeLeft * 10.0f) / 10.0f;
+		elapsed = UnityEngine.Mathf.Round(elapsed * 10.0f) / 10.0f;
 		
-		if (timeLeft >= 0.5f)
+		if (elapsed >= 0.5f)
 		{
 			LastNotedTime = UnityEngine.Time.time;
 			if (Indicators)
@@ -202,18 +202,17 @@ public class Car2AIScript : UnityEngine.MonoBehaviour
 	
 	virtual public void  NavigateToRight()
 	{
-		// zPos holds the x coordinate. A Left car targets the center lane, and any other car
-		// targets the right lane.
-		float zPos = mTransform.position.x;
+		// A Left car targets the center lane, and any other car targets the right lane.
+		float currentXPos = mTransform.position.x;
 		
 		float dist;
 		if (carPosition == CarPosition.Left)
-			dist = UnityEngine.Mathf.Abs(TrackCenterPos - zPos);
+			dist = UnityEngine.Mathf.Abs(TrackCenterPos - currentXPos);
 		else
-			dist = UnityEngine.Mathf.Abs(TrackRightPos - zPos);
+			dist = UnityEngine.Mathf.Abs(TrackRightPos - currentXPos);
 		
-		// finDist is the remaining gap as a percent of the total: 1 unit left of 4 gives 25.
-		int finDist = (int)UnityEngine.Mathf.Abs(dist * 100 / TotalDistanceRight);
+		// remaining is the gap still left as a percent of the total: 1 unit left of 4 gives 25.
+		int remaining = (int)UnityEngine.Mathf.Abs(dist * 100 / TotalDistanceRight);
 		UnityEngine.Quaternion mRotation;
 		mRotation = mTransform.rotation;
 		UnityEngine.Vector3 mEulerAngles = mRotation.eulerAngles;
@@ -223,12 +222,12 @@ public class Car2AIScript : UnityEngine.MonoBehaviour
 		
 		// Next-frame yaw follows a rise-and-fall curve with its peak of 5 degrees at 50%, so 60
 		// and 40 both give 4 degrees. Reaching 1% or less marks the turn done.
-		if (finDist > 1)
+		if (remaining > 1)
 		{
-			if (finDist > 50)
-				this.rotationValue = (100 - finDist) * 0.1f;
-			else if (finDist <= 50)
-				this.rotationValue = finDist * 0.1f;
+			if (remaining > 50)
+				this.rotationValue = (100 - remaining) * 0.1f;
+			else if (remaining <= 50)
+				this.rotationValue = remaining * 0.1f;
 			
 		} else
 			this.turned = true;
@@ -236,17 +235,16 @@ public class Car2AIScript : UnityEngine.MonoBehaviour
 	
 	virtual public void  NavigateToLeft()
 	{
-		// zPos holds the x coordinate. A Right car targets the center lane, and any other car
-		// targets the left lane.
-		float zPos = mTransform.position.x;
+		// A Right car targets the center lane, and any other car targets the left lane.
+		float currentXPos = mTransform.position.x;
 		
 		float dist;
 		if (carPosition == CarPosition.Right)
-			dist = UnityEngine.Mathf.Abs(TrackCenterPos - zPos);
+			dist = UnityEngine.Mathf.Abs(TrackCenterPos - currentXPos);
 		else
-			dist = UnityEngine.Mathf.Abs(TrackLeftPos - zPos);
+			dist = UnityEngine.Mathf.Abs(TrackLeftPos - currentXPos);
 		
-		int finDist = (int)UnityEngine.Mathf.Abs(dist * 100 / TotalDistanceLeft);
+		int remaining = (int)UnityEngine.Mathf.Abs(dist * 100 / TotalDistanceLeft);
 
 		UnityEngine.Quaternion mRotation;
 		mRotation = mTransform.rotation;
@@ -255,12 +253,12 @@ public class Car2AIScript : UnityEngine.MonoBehaviour
 		mRotation.eulerAngles = mEulerAngles;
 		mTransform.rotation = mRotation;
 		
-		if (finDist > 1)
+		if (remaining > 1)
 		{
-			if (finDist > 50)
-				this.rotationValue = (100 - finDist) * 0.1f;
-			else if (finDist <= 50)
-				this.rotationValue = finDist * 0.1f;
+			if (remaining > 50)
+				this.rotationValue = (100 - remaining) * 0.1f;
+			else if (remaining <= 50)
+				this.rotationValue = remaining * 0.1f;
 			
 		} else
 			this.turned = true;

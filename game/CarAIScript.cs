@@ -52,9 +52,9 @@ LastNotedTime = Time.time;GUIScript = (GameGUI) GameObject.Find("Controller").Ge
 
 public virtual void Update() {
 
-float result = Time.time-LastNotedTime;
-result = Mathf.Round(result * 10) / 10;
-if(result>=0.5)
+float elapsed = Time.time-LastNotedTime;
+elapsed = Mathf.Round(elapsed * 10) / 10;
+if(elapsed>=0.5)
 {
 LastNotedTime = Time.time;
 if(Indicators) 
@@ -115,14 +115,14 @@ mTransform.rotation = new Quaternion(mTransform.rotation.x, 0, mTransform.rotati
 }
 }
 
-int trackLength = (int)(PlayerCar.transform.position.z -mTransform.position.z);
-if(trackLength>=GameControl.destroyAfterDistance){
+int distance = (int)(PlayerCar.transform.position.z -mTransform.position.z);
+if(distance>=GameControl.destroyAfterDistance){
 Reset();
 mTransform.gameObject.SetActive(false);
 }
 }
 
-public virtual void setPosition(CarDirection position) {
+public virtual void setPosition(CarDirection direction) {
 if(!mTransform.gameObject.activeSelf) mTransform.gameObject.SetActive(true);
 turned=false;
 startPoint = mTransform.position.z;
@@ -131,7 +131,7 @@ LastNotedTime=Time.time;
 Indicators = false;
 TmRightIndicator.renderer.enabled = false;
 TmLeftIndicator.renderer.enabled = false;
-carPosition = position;
+carPosition = direction;
 
 TotalDistanceRight = Mathf.Abs(TrackRightPos - mTransform.position.x);
 TotalDistanceLeft =  Mathf.Abs(TrackLeftPos - mTransform.position.x);

@@ -58,9 +58,9 @@ LastNotedTime = Time.time;GUIScript = (GameGUI) GameObject.Find("Controller").Ge
 
 public virtual void Update() {
 
-float result = Time.time-LastNotedTime;
-result = Mathf.Round(result * 10) / 10;
-if(result>=0.5)
+float elapsed = Time.time-LastNotedTime;
+elapsed = Mathf.Round(elapsed * 10) / 10;
+if(elapsed>=0.5)
 {
 LastNotedTime = Time.time;
 if(Indicators) 
@@ -118,8 +118,8 @@ mTransform.rotation = new Quaternion(mTransform.rotation.x, 0, mTransform.rotati
 }
 }
 
-int trackLength = (int)(PlayerCar.transform.position.z -mTransform.position.z);
-if(trackLength>=GameControl.destroyAfterDistance){
+int distance = (int)(PlayerCar.transform.position.z -mTransform.position.z);
+if(distance>=GameControl.destroyAfterDistance){
 Reset();
 mTransform.gameObject.SetActive(false);
 }
