@@ -52,7 +52,7 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
     public UnityEngine.Transform CoinsPyramid;
     private float coinsYPos = 0.2726088f;
     private float bridgePos;
-    private UnityEngine.Transform NitoBoostTm;
+    private UnityEngine.Transform NitroBoostTm;
     private UnityEngine.Transform NosBoostTm;
     private float NosCollectionTime;
     private bool NosTimeNoted;
@@ -128,7 +128,7 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
             TruckInstances[i].gameObject.SetActive(false);
         }
         CoinsPyramid = UnityEngine.GameObject.Find("CoinPyramid").transform;
-        NitoBoostTm = UnityEngine.GameObject.Find("Nitro").transform;
+        NitroBoostTm = UnityEngine.GameObject.Find("Nitro").transform;
     }
     public virtual UnityEngine.Vector3 LowPassFilterAccelerometer() {
         lowPassValue = UnityEngine.Vector3.Lerp(lowPassValue, UnityEngine.Input.acceleration, LowPassFilterFactor);
@@ -149,10 +149,10 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
         this.audio.pitch = UnityEngine.Mathf.Abs(EngineRPM / MaxEngineRPM) + 1f;
         if (this.audio.pitch > 2f) this.audio.pitch = 2f;
         CurrentSpeed = (int) this.rigidbody.velocity.magnitude;
-        float a = 0.9f;
+        float throttle = 0.9f;
         FrontRightWheel.brakeTorque = 0;
         FrontLeftWheel.brakeTorque = 0;
-        if (a > 0 && CurrentSpeed < GameControl.GetInstance().Speed) {
+        if (throttle > 0 && CurrentSpeed < GameControl.GetInstance().Speed) {
             if (GameControl.isBoosted) {
                 FrontRightWheel.brakeTorque = 10;
                 FrontLeftWheel.brakeTorque = 10;
@@ -160,14 +160,14 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
                 FrontRightWheel.brakeTorque = 0;
                 FrontLeftWheel.brakeTorque = 0;
             }
-            FrontRightWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * a;
-            FrontLeftWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * a;
-        } else if (a < 0) {
+            FrontRightWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * throttle;
+            FrontLeftWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * throttle;
+        } else if (throttle < 0) {
             FrontRightWheel.motorTorque = 0;
             FrontLeftWheel.motorTorque = 0;
             FrontRightWheel.brakeTorque = 200;
             FrontLeftWheel.brakeTorque = 200;
-        } else if (a == 0) this.rigidbody.drag = this.rigidbody.velocity.magnitude / 1050; else this.rigidbody.drag = 0;
+        } else if (throttle == 0) this.rigidbody.drag = this.rigidbody.velocity.magnitude / 1050; else this.rigidbody.drag = 0;
         SteerCar();
         SetTracks();
         disForCars = (int) (this.transform.position.z - startPosition);
@@ -393,26 +393,26 @@ public class PlayerCar_Script : UnityEngine.MonoBehaviour {
         int rndLane = UnityEngine.Random.Range(1, 4);
         switch (rndLane) {
         case 1:
-            NitoBoostTm.position = new UnityEngine.Vector3(-42.75893f, coinsYPos, Position.z + _zvalue);
+            NitroBoostTm.position = new UnityEngine.Vector3(-42.75893f, coinsYPos, Position.z + _zvalue);
             break;
         case 2:
-            NitoBoostTm.position = new UnityEngine.Vector3(-57.45959f, coinsYPos, Position.z + _zvalue);
+            NitroBoostTm.position = new UnityEngine.Vector3(-57.45959f, coinsYPos, Position.z + _zvalue);
             break;
         case 3:
-            NitoBoostTm.position = new UnityEngine.Vector3(-72.72135f, coinsYPos, Position.z + _zvalue);
+            NitroBoostTm.position = new UnityEngine.Vector3(-72.72135f, coinsYPos, Position.z + _zvalue);
             break;
         }
         NitroBoost.Reset();
     }
     public virtual void SteerCar() {
         float _value;
-        float _sensitivy;
+        float _steerAngle;
         if (UnityEngine.Input.GetAxis("Horizontal") < 0 || UnityEngine.Input.GetAxis("Horizontal") > 0 || UnityEngine.Input.acceleration.x < 0 || UnityEngine.Input.acceleration.x > 0) {
             _value = UnityEngine.Input.acceleration.x != 0 ? UnityEngine.Input.acceleration.x : UnityEngine.Input.GetAxis("Horizontal");
-            _sensitivy = ((320f - CurrentSpeed) / 30f + 2f) * _value * steerSensitivity;
-            if (_sensitivy > 10) _sensitivy = 10; else if (_sensitivy < -10) _sensitivy = -10;
-            FrontRightWheel.steerAngle = _sensitivy;
-            FrontLeftWheel.steerAngle = _sensitivy;
+            _steerAngle = ((320f - CurrentSpeed) / 30f + 2f) * _value * steerSensitivity;
+            if (_steerAngle > 10) _steerAngle = 10; else if (_steerAngle < -10) _steerAngle = -10;
+            FrontRightWheel.steerAngle = _steerAngle;
+            FrontLeftWheel.steerAngle = _steerAngle;
         } else {
             FrontRightWheel.steerAngle = 0;
             FrontLeftWheel.steerAngle = 0;
