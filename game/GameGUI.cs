@@ -74,8 +74,8 @@ public class GameGUI : MonoBehaviour
     bool ShowAds;
 
 
-    bool pauseadd = true;
-    bool overad = true;
+    bool gameOverAd = true;
+    bool pauseAd = true;
 
     public int BoostBarCount;
     public float Timer;
@@ -84,8 +84,8 @@ public class GameGUI : MonoBehaviour
     // Use this for initialization
     public virtual void Start()
     {
-        pauseadd = true;
-        overad = true;
+        gameOverAd = true;
+        pauseAd = true;
         Time.timeScale = 1;
         w = Screen.width;
         h = Screen.height;
@@ -287,11 +287,11 @@ public class GameGUI : MonoBehaviour
 
         GUI.EndGroup();
 
-        if (pauseadd == true)
+        if (gameOverAd == true)
         {
 
             PlayerPrefs.SetInt("Intestritial", 1);
-            pauseadd = false;
+            gameOverAd = false;
         }
 
         //SCORE
@@ -328,7 +328,7 @@ public class GameGUI : MonoBehaviour
         // Resume Button
         if (GUI.Button(new Rect(.2f * dialogWidth, .30f * dialogHeight, .464f * dialogWidth, .1f * dialogWidth), string.Empty, ResumeBtnStyle))
         {
-            overad = true;
+            pauseAd = true;
             Time.timeScale = 1;
             EndAnimation = true;
             if (GameControl.GetInstance().VolumeOn)
@@ -385,8 +385,8 @@ public class GameGUI : MonoBehaviour
 
     public virtual void SaveCoins()
     {
-        int itemp = GameControl.coins + PlayerPrefs.GetInt(GameControl.COINS_KEY);
-        PlayerPrefs.SetInt(GameControl.COINS_KEY, itemp);
+        int totalCoins = GameControl.coins + PlayerPrefs.GetInt(GameControl.COINS_KEY);
+        PlayerPrefs.SetInt(GameControl.COINS_KEY, totalCoins);
         PlayerPrefs.Save();
     }
 
@@ -417,10 +417,10 @@ public class GameGUI : MonoBehaviour
             StartAnimation = true;
             GameState = GameStates.PAUSED;
             LeanTween.alpha(DialogsBgRect, 0, 0.15f);
-            if (overad == true)
+            if (pauseAd == true)
             {
                 PlayerPrefs.SetInt("Intestritial", 1);
-                overad = false;
+                pauseAd = false;
             }
         }
 

@@ -26,7 +26,7 @@ public class MainMenuScript : MonoBehaviour
     private LTRect AboutWindowRect;
     private LTRect LevelButton;
     private LTRect SoundBtnRect;
-    private LTRect TileRect;
+    private LTRect TitleRect;
 
     private LTRect PlayBtnRect;
     private LTRect AboutBtnRect;
@@ -79,7 +79,7 @@ public class MainMenuScript : MonoBehaviour
         this.AboutWindowRect = new LTRect(0, 0, w, h);
         this.LevelButton = new LTRect(0.06f * w, 0.4f * h, 0.5f * w, 0.5f * w);
         this.SoundBtnRect = new LTRect(0.9f * w, 0.03f * h, 0.06f * w, 0.05f * w);
-        this.TileRect = new LTRect(0 * w, 0.075f * h, 0.55f * w, 0.206f * h);
+        this.TitleRect = new LTRect(0 * w, 0.075f * h, 0.55f * w, 0.206f * h);
         this.AboutBtnRect = new LTRect(0.01f * w, h - 0.07f * w, 0.06f * w, 0.06f * w);
     }
 
@@ -93,7 +93,7 @@ public class MainMenuScript : MonoBehaviour
 
     public virtual void MapMenu()
     {
-        UnityEngine.GUI.DrawTexture(TileRect.rect, TitleTex);
+        UnityEngine.GUI.DrawTexture(TitleRect.rect, TitleTex);
         this.sound = UnityEngine.GUI.Toggle(SoundBtnRect.rect, this.sound, string.Empty, SoundBtnStyle);
         if (this.sound)
         {

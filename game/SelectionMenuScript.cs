@@ -60,8 +60,8 @@ public class SelectionMenuScript : MonoBehaviour
 		h = Screen.height;
 		// True when the key already holds "false", so the saved coin total is read; otherwise the
 		// key is written and the saved coins reset to 0, leaving CoinsCollected at 0.
-		bool firstStart = PlayerPrefs.GetString(GameControl.FIRST_START_KEY) == "false";
-		if (firstStart)
+		bool startedBefore = PlayerPrefs.GetString(GameControl.FIRST_START_KEY) == "false";
+		if (startedBefore)
 		{
 			CoinsCollected = PlayerPrefs.GetInt(GameControl.COINS_KEY, 0);
 		}
