@@ -93,7 +93,7 @@ else
 {
 mTransform.Translate (Vector3.forward *Time.deltaTime * 58);
 
-(this.mTransform.animation).Play("TyresRotation");
+mTransform.animation.Play("TyresRotation");
 distanceCovered = mTransform.position.z - startPoint;
 
 if(turned == false && !(distanceCovered<GameControl.distanceToCover))
